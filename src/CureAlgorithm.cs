@@ -23,8 +23,8 @@ namespace Cure
         private const double ShrinkFactor = 0.5; //the shrink factor
 
         /// <summary>
-        /// Holds indexes into userInput, not cluster keys; the collection code turns them back into
-        /// document text.
+        /// Holds indexes into the current pass's documents, not cluster keys; the collection code
+        /// turns them back into document text.
         /// </summary>
         List<int> OutlierList = new List<int>();
         /// <summary>
@@ -106,11 +106,9 @@ namespace Cure
                 {
                     #region 找出文章數最多的群
                     int max_index = 0;
-                    // Compares only neighbouring lists, so max_index is the last index whose list
-                    // beats the one before it, not always the largest; for sizes 5,2,3 it gives 2.
                     for (int i = 0; i < result.Count - 1; i++)
                     {
-                        if (result[i].Count < result[i + 1].Count)
+                        if (result[max_index].Count < result[i + 1].Count)
                         {
                             max_index = i + 1;
                         }
@@ -321,7 +319,7 @@ namespace Cure
                     int max_index = 0;
                     for (int i = 0; i < result.Count - 1; i++)
                     {
-                        if (result[i].Count < result[i + 1].Count)
+                        if (result[max_index].Count < result[i + 1].Count)
                         {
                             max_index = i + 1;
                         }
@@ -553,8 +551,9 @@ namespace Cure
             {
                 #region 如果只有分出一群來，就是求出最小cluster
                 // Two passes: the first clusters all input and the second re-clusters the largest
-                // group; OutlierList is not cleared between them, so first-pass indexes stay in
-                // it.
+                // group; documents holds the current pass's texts, which OutlierList and the
+                // clusters index.
+                string[] documents = userInput;
                 while (count < 2)
                 {
                     if (count == 0)
@@ -568,19 +567,20 @@ namespace Cure
                         int max_index = 0;
                         for (int i = 0; i < result.Count - 1; i++)
                         {
-                            if (result[i].Count < result[i + 1].Count)
+                            if (result[max_index].Count < result[i + 1].Count)
                             {
                                 max_index = i + 1;
                             }
                         }
                         string[] result_new = result[max_index].ToArray();//將文章數最多的群給設為要處理的文章庫
+                        documents = result_new;
                         #endregion
 
                         #region 重新設定初始值
                         //對輸入的文章庫做前置處理
                         preProcessedInput = new List<List<string>>(Helper.PreProcessInput(result_new));
                         result.RemoveAt(max_index);
-                        outResult.Clear();
+                        OutlierList.Clear();
                         tfidfVector.Clear();
                         CureClusterList.Clear();
                         // Unlike the other methods, meandateset is not cleared here; it is not
@@ -676,9 +676,7 @@ namespace Cure
                         List<string> record = new List<string>();
                         foreach (int data in CureClusterList[i].PointIdList)
                         {
-                            // On the second pass the indexes are positions in result_new, yet
-                            // userInput is read, so the texts map back to the wrong documents.
-                            record.Add(userInput[data]);
+                            record.Add(documents[data]);
                         }
                         result.Add(record);
                     }
@@ -687,7 +685,7 @@ namespace Cure
                     List<string> Sum = new List<string>();
                     for (int i = 0; i < OutlierList.Count; i++)
                     {
-                        Sum.Add(userInput[OutlierList[i]]);
+                        Sum.Add(documents[OutlierList[i]]);
                     }
 
                     outResult.Add(Sum);

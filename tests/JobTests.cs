@@ -96,6 +96,14 @@ namespace Cure.Tests
         }
 
         [Fact]
+        public void TwoPassClusteringWritesEachLineOnceByTopic()
+        {
+            RunCure("4 -1");
+
+            AssertGroupedOnce(ReadGroups("result.txt"));
+        }
+
+        [Fact]
         public void BestClusterCountWritesTheGroupsOfTheHighestChIndex()
         {
             string output = RunCure("4");
