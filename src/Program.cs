@@ -20,8 +20,9 @@ namespace Cure
                 return;
             }
             //RunclusterNum divides by clusterNum - 1, so k starts at 2
+            int maxClusterNum = int.Parse(args[1]);
             int bestK = 2;
-            for (int k = 2; k <= int.Parse(args[1]); k++)
+            for (int k = 2; k <= maxClusterNum; k++)
             {
                 double chindex = new CureAlgorithm(lines, k).RunclusterNum();
                 if (chindex > CureAlgorithm.maxchindexclusternum)
