@@ -141,7 +141,7 @@ namespace Cure
 
                 for (int i = 0; i < tfidfVectorSize; i++)
                 {
-                    // -1 marks the diagonal, so the > 0 test in the nearest-neighbour search never
+                    // -1 marks the diagonal, so the >= 0 test in the nearest-neighbour search never
                     // picks a document as its own neighbour.
                     pairwiseCosineSim[i, i] = -1;
                 }
@@ -167,9 +167,7 @@ namespace Cure
                     {
                         if (i == j)
                         { continue; }
-                        // The > 0 test also skips exact duplicates at distance 0, so a document
-                        // whose only match is a copy looks unmatched.
-                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] > 0)
+                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
                         {
                             minimumVal = pairwiseCosineSim[i, j];
                             Key = j;
@@ -202,10 +200,7 @@ namespace Cure
                             {
                                 foreach (int data in CureClusterList[i].PointIdList)
                                     OutlierList.Add(data);
-                                // Removing while i keeps rising skips the element that slides into
-                                // slot i, so two small clusters in a row leave the second one in
-                                // place.
-                                CureClusterList.RemoveAt(i);
+                                CureClusterList.RemoveAt(i--);
                             }
                         }
                         //如果目前要推估的群數+已經產生的Cluster數量>預估的群數，因爲目前這個群數己經大於所指定的群數了，就跳開繼續做這個if的判斷
@@ -219,9 +214,11 @@ namespace Cure
                     // smallest distance, the one MergeCureCluster joins.
                     Heap.Heapify(ref CureClusterList); //把x轉換成Heap的結構
                     FullClustercnt = MergeCureCluster(ref CureClusterList, true);//根據傳入的texttype決定
+                    if (FullClustercnt == -1)
+                        break;
                     // Forced to 1 so the loop only ends when clusters plus one is at most
-                    // clusterNum, ignoring the merge result; with one cluster left,
-                    // MergeCureCluster returns -1 and the loop would spin unless clusterNum >= 2.
+                    // clusterNum; with one cluster left, MergeCureCluster returns -1 and the loop
+                    // ends above.
                     FullClustercnt = 1; //在這裏其實因爲在4778這行如果不跳出的話FullClustercnt會是1，不屬於最後一次的合併(因為他就合在一起都小於hierachical cluster的最後一題運算),所以給他數字1讓他在进行Merge的時候不管Item的個數都進行合併直到合併到clusterNum爲止
                     #region 應該是Repeated clustering之後的hierarchical clustering
                     if (CureClusterList.Count + FullClustercnt <= clusterNum)
@@ -372,7 +369,7 @@ namespace Cure
                     {
                         if (i == j)
                         { continue; }
-                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] > 0)
+                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
                         {
                             minimumVal = pairwiseCosineSim[i, j];
                             Key = j;
@@ -398,7 +395,7 @@ namespace Cure
                             {
                                 foreach (int data in CureClusterList[i].PointIdList)
                                     OutlierList.Add(data);
-                                CureClusterList.RemoveAt(i);
+                                CureClusterList.RemoveAt(i--);
                             }
                         }
 
@@ -411,6 +408,8 @@ namespace Cure
 
                     Heap.Heapify(ref CureClusterList); //把x轉換成Heap的結構
                     FullClustercnt = MergeCureCluster(ref CureClusterList, true);//根據傳入的texttype決定
+                    if (FullClustercnt == -1)
+                        break;
                     FullClustercnt = 1; //在這裏其實因爲在4778這行如果不跳出的話FullClustercnt會是1，不屬於最後一次的合併(因為他就合在一起都小於hierachical cluster的最後一題運算),所以給他數字1讓他在进行Merge的時候不管Item的個數都進行合併直到合併到clusterNum爲止
                     #region 應該是Repeated clustering之後的hierarchical clustering
                     if (CureClusterList.Count + FullClustercnt <= clusterNum)
@@ -489,7 +488,7 @@ namespace Cure
                     {
                         if (i == j)
                         { continue; }
-                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] > 0)
+                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
                         {
                             minimumVal = pairwiseCosineSim[i, j];
                             Key = j;
@@ -520,7 +519,7 @@ namespace Cure
                                     int per = data;
                                     OutlierList.Add(per);
                                 }
-                                CureClusterList.RemoveAt(i);
+                                CureClusterList.RemoveAt(i--);
                             }
                         }
 
@@ -536,7 +535,7 @@ namespace Cure
                     else
                         FullClustercnt = OutlierList.Count / eachClusterEntryNum + 1;
 
-                    // -1 means a single cluster is left and nothing more can merge.
+                    // -1 means at most one cluster is left and nothing more can merge.
                     if (mergeResult == -1)
                     {
                         break;
@@ -622,7 +621,7 @@ namespace Cure
                         {
                             if (i == j)
                             { continue; }
-                            if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] > 0)
+                            if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
                             {
                                 minimumVal = pairwiseCosineSim[i, j];
                                 Key = j;
@@ -651,7 +650,7 @@ namespace Cure
                                         int per = data;
                                         OutlierList.Add(per);
                                     }
-                                    CureClusterList.RemoveAt(i);
+                                    CureClusterList.RemoveAt(i--);
                                 }
                             }
                             //如果目前要推估的群數+已經產生的Cluster數量>預估的群數，因爲目前這個群數己經大於所指定的群數了，就跳開繼續做這個if的判斷
@@ -663,6 +662,8 @@ namespace Cure
 
                         Heap.Heapify(ref CureClusterList); //把x轉換成Heap的結構
                         FullClustercnt = MergeCureCluster(ref CureClusterList, true);//根據傳入的texttype決定
+                        if (FullClustercnt == -1)
+                            break;
                         FullClustercnt = 1; //在這裏其實因爲在4778這行如果不跳出的話FullClustercnt會是1，不屬於最後一次的合併(因為他就合在一起都小於hierachical cluster的最後一題運算),所以給他數字1讓他在进行Merge的時候不管Item的個數都進行合併直到合併到clusterNum爲止
                         #region 應該是Repeated clustering之後的hierarchical clustering
                         if (CureClusterList.Count + FullClustercnt <= clusterNum)
@@ -703,11 +704,11 @@ namespace Cure
 
         /// <summary>
         /// Joins the heap-top cluster (index 0) into the cluster it marks as closest; returns -1
-        /// when only one cluster remains. The test flag is not read.
+        /// when at most one cluster remains. The test flag is not read.
         /// </summary>
         int MergeCureCluster(ref List<CureCluster> CureClusterList, bool test)
         {
-            if (CureClusterList.Count == 1)
+            if (CureClusterList.Count <= 1)
                 return -1;
             else
             {
@@ -778,7 +779,7 @@ namespace Cure
         /// </summary>
         int MergeCureCluster(ref List<CureCluster> CureClusterList)
         {
-            if (CureClusterList.Count == 1)
+            if (CureClusterList.Count <= 1)
                 return -1;
             else
             {

@@ -185,12 +185,10 @@ namespace Cure
 
             // The file must be closed before Notepad opens it so buffered lines are flushed.
             writer.Close();
-            // The path opened is built from the startup directory, not filePath, so the shown file
-            // is the written one only when the two match.
             ShellExecute(IntPtr.Zero,
                       new StringBuilder("Open"),
                       new StringBuilder("notepad"),
-                      new StringBuilder(Application.StartupPath.ToString() + "\\" + fileName),
+                      new StringBuilder(filePath + "\\" + fileName),
                       new StringBuilder(@"C:\"),
                       1);
         }
@@ -223,7 +221,7 @@ namespace Cure
             ShellExecute(IntPtr.Zero,
                       new StringBuilder("Open"),
                       new StringBuilder("notepad"),
-                      new StringBuilder(Application.StartupPath.ToString() + "\\" + fileName),
+                      new StringBuilder(filePath + "\\" + fileName),
                       new StringBuilder(@"C:\"),
                       1);
         }
@@ -305,7 +303,7 @@ namespace Cure
             ShellExecute(IntPtr.Zero,
                       new StringBuilder("Open"),
                       new StringBuilder("notepad"),
-                      new StringBuilder(Application.StartupPath.ToString() + "\\" + fileName),
+                      new StringBuilder(filePath + "\\" + fileName),
                       new StringBuilder(@"C:\"),
                       1);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Cure.Tests
@@ -42,9 +43,9 @@ namespace Cure.Tests
             return Array.FindIndex(Topics, words => words.Contains(line.Split(' ')[0]));
         }
 
-        static string RunCure(string args)
+        static string RunCure(string args, string[] documents)
         {
-            File.WriteAllLines(Path.Combine(Dir, "docs.txt"), Documents);
+            File.WriteAllLines(Path.Combine(Dir, "docs.txt"), documents);
             ProcessStartInfo start = new ProcessStartInfo("mono", "Cure.exe docs.txt " + args);
             start.WorkingDirectory = Dir;
             start.UseShellExecute = false;
@@ -52,10 +53,13 @@ namespace Cure.Tests
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process process = Process.Start(start))
             {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
+                Task<string> output = process.StandardOutput.ReadToEndAsync();
+                bool exited = process.WaitForExit(60000);
+                if (!exited)
+                    process.Kill();
+                Assert.True(exited, "Cure.exe did not finish within a minute");
                 Assert.Equal(0, process.ExitCode);
-                return output;
+                return output.Result;
             }
         }
 
@@ -84,7 +88,7 @@ namespace Cure.Tests
         [Fact]
         public void CappedClusteringPutsEachTopicUnderOneHeading()
         {
-            string output = RunCure("-1 10");
+            string output = RunCure("-1 10", Documents);
 
             var groups = ReadGroups("result.txt");
             foreach (string[] words in Topics)
@@ -93,20 +97,28 @@ namespace Cure.Tests
             Assert.Equal(Strays, groups.Single(g => g.Key.Contains("异常点")).Value.OrderBy(d => d));
             AssertGroupedOnce(groups);
             Assert.Contains("Open notepad " + Dir.TrimEnd('/') + "\\result.txt", output);
+
+            // no two lines share a word, so every line is an outlier and no cluster is left to merge
+            RunCure("-1 10", Strays);
+            Assert.Equal(Strays, ReadGroups("result.txt").Single(g => g.Key.Contains("异常点")).Value);
         }
 
         [Fact]
         public void TwoPassClusteringWritesEachLineOnceByTopic()
         {
-            RunCure("4 -1");
+            RunCure("4 -1", Documents);
 
             AssertGroupedOnce(ReadGroups("result.txt"));
+
+            // one cluster asked for: the merging stops once a single cluster is left
+            RunCure("1 -1", Documents);
+            Assert.Equal(Documents.OrderBy(d => d), ReadGroups("result.txt").SelectMany(g => g.Value).OrderBy(d => d));
         }
 
         [Fact]
         public void BestClusterCountWritesTheGroupsOfTheHighestChIndex()
         {
-            string output = RunCure("4");
+            string output = RunCure("4", Documents);
 
             var scores = output.Split('\n').Where(line => line.Contains("CHindex:"))
                 .Select(line => line.Split(new[] { "clusterNum:", "CHindex:" }, StringSplitOptions.None))
