@@ -734,9 +734,9 @@ namespace Cure
             int key1 = CureClusterList[first].PrimaryKey;
             int key2 = CureClusterList[second].PrimaryKey;
 
+            CureClusterList[second].UpdateMean(CureClusterList[first]);
             foreach (int id in CureClusterList[first].PointIdList)
                 CureClusterList[second].PointIdList.Add(id);
-            CureClusterList[second].UpdateMean(CureClusterList[first]);
             CureClusterList[second].UpdateRepPointList(RepresentativeNum, ShrinkFactor);
 
             CureClusterList.RemoveAt(first);
@@ -803,10 +803,10 @@ namespace Cure
             // Strictly below the cap, so the joined cluster still has room and stays live.
             if (CureClusterList[first].PointIdList.Count + CureClusterList[second].PointIdList.Count < eachClusterEntryNum)
             {
+                CureClusterList[second].UpdateMean(CureClusterList[first]);
                 foreach (int id in CureClusterList[first].PointIdList)
                     CureClusterList[second].PointIdList.Add(id);
 
-                CureClusterList[second].UpdateMean(CureClusterList[first]);
                 CureClusterList[second].UpdateRepPointList(RepresentativeNum, ShrinkFactor);
 
                 CureClusterList.RemoveAt(first);

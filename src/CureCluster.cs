@@ -77,15 +77,15 @@ namespace Cure
             outlierOrNot = false;
         }
         /// <summary>
-        /// Starts a single-point cluster; the same point list object serves as both mean and only
-        /// representative, so editing the mean in place also edits that representative.
+        /// Starts a single-point cluster; the mean is a copy of the point, so updating it leaves the
+        /// document's own vector, the only representative, as it is.
         /// </summary>
         public CureCluster(int primaryKey, int closestClusterId, double distance, List<double> point)
         {
             this.primaryKey = primaryKey;
             this.closestClusterId = closestClusterId;
             this.pointIdList.Add(primaryKey);
-            this.meanPoint = point;
+            this.meanPoint = new List<double>(point);
             this.repPointList.Add(point);
             this.distance = distance;
             this.outlierOrNot = false;
@@ -233,12 +233,12 @@ namespace Cure
         }
 
         /// <summary>
-        /// Adds each member's share to the existing mean, so meanPoint must already hold zeros of
-        /// the vectors' length or the result is offset.
+        /// Rebuilds the mean from zeros, adding each member's share of its vector.
         /// </summary>
         internal void UpdateMean(List<List<double>> tfidfVectorCopy)
         {
             int totalPointCount = PointIdList.Count;
+            meanPoint = new List<double>(new double[meanPoint.Count]);
             for (int i = 0; i < PointIdList.Count; i++)
             {
                 for (int j = 0; j < tfidfVectorCopy[PointIdList[i]].Count; j++)

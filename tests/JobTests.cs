@@ -63,6 +63,13 @@ namespace Cure.Tests
             }
         }
 
+        static Dictionary<int, double> ChScores(string output)
+        {
+            return output.Split('\n').Where(line => line.Contains("CHindex:"))
+                .Select(line => line.Split(new[] { "clusterNum:", "CHindex:" }, StringSplitOptions.None))
+                .ToDictionary(parts => int.Parse(parts[1]), parts => double.Parse(parts[2]));
+        }
+
         /// <summary>The groups of a result file, each heading with the lines under it.</summary>
         static List<KeyValuePair<string, List<string>>> ReadGroups(string fileName)
         {
@@ -120,13 +127,15 @@ namespace Cure.Tests
         {
             string output = RunCure("4", Documents);
 
-            var scores = output.Split('\n').Where(line => line.Contains("CHindex:"))
-                .Select(line => line.Split(new[] { "clusterNum:", "CHindex:" }, StringSplitOptions.None))
-                .ToDictionary(parts => int.Parse(parts[1]), parts => double.Parse(parts[2]));
+            var scores = ChScores(output);
             Assert.Equal(new[] { 2, 3, 4 }, scores.Keys);
             int best = scores.OrderByDescending(s => s.Value).First().Key;
             AssertGroupedOnce(ReadGroups("result" + best + ".txt"));
             Assert.Contains("\\result" + best + ".txt", output);
+
+            // two clusters asked for leave one cluster holding every line: its mean is the overall
+            // mean, so the score is 0 unless merging spoils the mean or the documents' vectors
+            Assert.Equal(0, ChScores(RunCure("2", new[] { "apple pear", "pear plum", "plum fig", "fig kiwi" }))[2], 9);
         }
     }
 }
