@@ -84,10 +84,15 @@ namespace Cure.Tests
             return groups;
         }
 
+        static void AssertEachLineOnce(List<KeyValuePair<string, List<string>>> groups)
+        {
+            Assert.Equal(Documents.OrderBy(d => d), groups.SelectMany(g => g.Value).OrderBy(d => d));
+        }
+
         /// <summary>Every input line stands once, and no cluster heading holds two topics.</summary>
         static void AssertGroupedOnce(List<KeyValuePair<string, List<string>>> groups)
         {
-            Assert.Equal(Documents.OrderBy(d => d), groups.SelectMany(g => g.Value).OrderBy(d => d));
+            AssertEachLineOnce(groups);
             foreach (var group in groups.Where(g => !g.Key.Contains("异常点")))
                 Assert.Single(group.Value.Select(TopicOf).Distinct());
         }
@@ -119,7 +124,7 @@ namespace Cure.Tests
 
             // one cluster asked for: the merging stops once a single cluster is left
             RunCure("1 -1", Documents);
-            Assert.Equal(Documents.OrderBy(d => d), ReadGroups("result.txt").SelectMany(g => g.Value).OrderBy(d => d));
+            AssertEachLineOnce(ReadGroups("result.txt"));
         }
 
         [Fact]
