@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Cure
 {
@@ -33,10 +32,7 @@ namespace Cure
         {
             double sumSquare = 0;
             foreach (double a in vector)
-            {
-                double sq = (double)a;
-                sumSquare += sq * sq;
-            }
+                sumSquare += a * a;
             return Math.Sqrt(sumSquare);
         }
     }

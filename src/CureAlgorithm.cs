@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace Cure
@@ -76,7 +75,7 @@ namespace Cure
         /// <summary>
         /// Never written by the code shown here.
         /// </summary>
-        public List<Dictionary<int, double>> bestclusternumchindex = new List<System.Collections.Generic.Dictionary<int, double>>() ;
+        public List<Dictionary<int, double>> bestclusternumchindex = new List<Dictionary<int, double>>();
         /// <summary>
         /// Static and never written by the code shown here.
         /// </summary>
@@ -441,7 +440,7 @@ namespace Cure
             // Written even if the loop is skipped, in which case result and outResult hold
             // whatever the shared statics already contain.
             Helper.ShowResult("result" + clusterNum + ".txt",
-                  Application.StartupPath.ToString(), result, outResult);
+                  Application.StartupPath, result, outResult);
         }
         /// <summary>
         /// With a size cap, builds clusters of at most eachClusterEntryNum documents; with -1, runs
@@ -515,10 +514,7 @@ namespace Cure
                             if (CureClusterList[i].PointIdList.Count < 3)
                             {
                                 foreach (int data in CureClusterList[i].PointIdList)
-                                {
-                                    int per = data;
-                                    OutlierList.Add(per);
-                                }
+                                    OutlierList.Add(data);
                                 CureClusterList.RemoveAt(i--);
                             }
                         }
@@ -543,7 +539,7 @@ namespace Cure
                 } while ((CureClusterList.Count + FullClustercnt + FullClusterList.Count) > clusterNum);
 
                 //以下兩個函式為分群完畢後，將分群完畢之結果寫入目錄下的txt檔
-                Helper.ShowClusteringResult("result.txt", Application.StartupPath.ToString(), FullClusterList, CureClusterList, OutlierList, userInput);
+                Helper.ShowClusteringResult("result.txt", Application.StartupPath, FullClusterList, CureClusterList, OutlierList, userInput);
                 #endregion
             }
             else
@@ -646,10 +642,7 @@ namespace Cure
                                 if (CureClusterList[i].PointIdList.Count < 3)
                                 {
                                     foreach (int data in CureClusterList[i].PointIdList)
-                                    {
-                                        int per = data;
-                                        OutlierList.Add(per);
-                                    }
+                                        OutlierList.Add(data);
                                     CureClusterList.RemoveAt(i--);
                                 }
                             }
@@ -694,7 +687,7 @@ namespace Cure
                 }
 
                 Helper.ShowResult("result.txt",
-                      Application.StartupPath.ToString(), result, outResult);
+                      Application.StartupPath, result, outResult);
 
                 #endregion
             }
@@ -817,15 +810,9 @@ namespace Cure
             {
                 CureCluster tempCure = new CureCluster();
                 foreach (int id in CureClusterList[first].PointIdList)
-                {
-                    int per = id;
-                    tempCure.PointIdList.Add(per);
-                }
+                    tempCure.PointIdList.Add(id);
                 foreach (int id in CureClusterList[second].PointIdList)
-                {
-                    int per = id;
-                    tempCure.PointIdList.Add(per);
-                }
+                    tempCure.PointIdList.Add(id);
                 // Exactly at the cap: both clusters are retired to FullClusterList and closeness
                 // is recomputed for all remaining clusters.
                 FullClusterList.Add(new CureCluster(tempCure));
