@@ -53,7 +53,7 @@ namespace Cure
         /// <summary>
         /// Column-wise mean of tfidfVector, used as the overall centre for the CH score.
         /// </summary>
-        List<double> meandateset = new List<double>();
+        List<double> meanDataset = new List<double>();
         //the predefined number of clusters
         int clusterNum;
         //取得文章分群結果
@@ -99,7 +99,7 @@ namespace Cure
                     tfidfVector.Clear();
                     CureClusterList.Clear();
                     tfidfVectorCopy.Clear();
-                    meandateset.Clear();
+                    meanDataset.Clear();
                 }
                 else
                 {
@@ -125,14 +125,14 @@ namespace Cure
                     tfidfVector.Clear();
                     CureClusterList.Clear();
                     tfidfVectorCopy.Clear();
-                    meandateset.Clear();
+                    meanDataset.Clear();
                     #endregion
                 }
 
                 //把原來的文章庫用TFIDFMeasure類別計算初tfidf
-                TFIDF.TFIDFMeasure test = new TFIDF.TFIDFMeasure(preProcessedInput);
+                TFIDF.TFIDFMeasure tfidfMeasure = new TFIDF.TFIDFMeasure(preProcessedInput);
                 //取得文章庫中每個文章的tfidf值
-                tfidfVector = new List<List<double>>(test.GetTFIDFVecotr());
+                tfidfVector = new List<List<double>>(tfidfMeasure.GetTFIDFVector());
                 //取得tfidf值的個數
                 int tfidfVectorSize = tfidfVector.Count;
                 //建置一個二微的矩陣
@@ -237,22 +237,22 @@ namespace Cure
                 //創建均數據集
                 for (int i = 0; i < tfidfVector[0].Count; i++)
                 {
-                    double Vecotr = 0;
+                    double columnMean = 0;
                     for (int j = 0; j < tfidfVector.Count; j++)
                     {
-                        Vecotr = Vecotr + tfidfVector[j][i];
+                        columnMean = columnMean + tfidfVector[j][i];
                     }
                     // Divides by userInput.Length, not by tfidfVector.Count; the two are equal
                     // only because this method runs one pass on the full input.
-                    Vecotr =Vecotr/ userInput.Length;
-                    meandateset.Add(Vecotr);
+                    columnMean = columnMean / userInput.Length;
+                    meanDataset.Add(columnMean);
                 }
                 for (int i = 0; i < CureClusterList.Count; i++)
                 {
                     List<string> record = new List<string>();
                     int clusterk = CureClusterList.Count;
                     #region meandata
-                    A = Util.PointDistance.EuclidianDistance(CureClusterList[i].MeanPoint, meandateset);
+                    A = Util.PointDistance.EuclideanDistance(CureClusterList[i].MeanPoint, meanDataset);
                     // Each term is weighted by the cluster count k, not by cluster size as in the
                     // textbook CH index.
                     SB = SB + (clusterk * A);
@@ -260,7 +260,7 @@ namespace Cure
                     #region distance
                     foreach (int data in CureClusterList[i].PointIdList)
                     {
-                        B = B + Util.PointDistance.EuclidianDistance(tfidfVector[data], CureClusterList[i].MeanPoint);
+                        B = B + Util.PointDistance.EuclideanDistance(tfidfVector[data], CureClusterList[i].MeanPoint);
                         record.Add(userInput[data]);
                     }
                     #endregion
@@ -307,7 +307,7 @@ namespace Cure
                     tfidfVector.Clear();
                     CureClusterList.Clear();
                     tfidfVectorCopy.Clear();
-                    meandateset.Clear();
+                    meanDataset.Clear();
                 }
                 else
                 {
@@ -331,14 +331,14 @@ namespace Cure
                     tfidfVector.Clear();
                     CureClusterList.Clear();
                     tfidfVectorCopy.Clear();
-                    meandateset.Clear();
+                    meanDataset.Clear();
                     #endregion
                 }
 
                 //把原來的文章庫用TFIDFMeasure類別計算初tfidf
-                TFIDF.TFIDFMeasure test = new TFIDF.TFIDFMeasure(preProcessedInput);
+                TFIDF.TFIDFMeasure tfidfMeasure = new TFIDF.TFIDFMeasure(preProcessedInput);
                 //取得文章庫中每個文章的tfidf值
-                tfidfVector = new List<List<double>>(test.GetTFIDFVecotr());
+                tfidfVector = new List<List<double>>(tfidfMeasure.GetTFIDFVector());
                 //取得tfidf值的個數
                 int tfidfVectorSize = tfidfVector.Count;
                 //建置一個二微的矩陣
@@ -456,9 +456,9 @@ namespace Cure
                 //對輸入的文章庫做前置處理
                 preProcessedInput = new List<List<string>>(Helper.PreProcessInput(userInput));
                 //把原來的文章庫用TFIDFMeasure類別計算初tfidf
-                TFIDF.TFIDFMeasure test = new TFIDF.TFIDFMeasure(preProcessedInput);
+                TFIDF.TFIDFMeasure tfidfMeasure = new TFIDF.TFIDFMeasure(preProcessedInput);
                 //取得文章庫中每個文章的tfidf值
-                tfidfVector = new List<List<double>>(test.GetTFIDFVecotr());
+                tfidfVector = new List<List<double>>(tfidfMeasure.GetTFIDFVector());
                 //取得tfidf值的個數
                 int tfidfVectorSize = tfidfVector.Count;
                 //建置一個二微的矩陣
@@ -578,16 +578,16 @@ namespace Cure
                         OutlierList.Clear();
                         tfidfVector.Clear();
                         CureClusterList.Clear();
-                        // Unlike the other methods, meandateset is not cleared here; it is not
+                        // Unlike the other methods, meanDataset is not cleared here; it is not
                         // used on this path.
                         tfidfVectorCopy.Clear();
                         #endregion
                     }
 
                     //把原來的文章庫用TFIDFMeasure類別計算初tfidf
-                    TFIDF.TFIDFMeasure test = new TFIDF.TFIDFMeasure(preProcessedInput);
+                    TFIDF.TFIDFMeasure tfidfMeasure = new TFIDF.TFIDFMeasure(preProcessedInput);
                     //取得文章庫中每個文章的tfidf值
-                    tfidfVector = new List<List<double>>(test.GetTFIDFVecotr());
+                    tfidfVector = new List<List<double>>(tfidfMeasure.GetTFIDFVector());
                     //取得tfidf值的個數
                     int tfidfVectorSize = tfidfVector.Count;
                     //建置一個二微的矩陣

@@ -140,7 +140,7 @@ namespace Cure
                 List<double> pointDistanceList = new List<double>();
                 for (int i = 0; i < tempRepList.Count; i++)
                 {
-                    double value = PointDistance.EuclidianDistance(tempRepList[i], meanPoint);
+                    double value = PointDistance.EuclideanDistance(tempRepList[i], meanPoint);
                     pointDistanceList.Add(value);
                 }
                 for (int i = pointCount; i > 0; i--)

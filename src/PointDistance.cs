@@ -8,7 +8,7 @@ namespace Util
         /// <summary>
         /// Euclidean distance of two vectors of one length.
         /// </summary>
-        public static double EuclidianDistance(List<double> point, List<double> point_2)
+        public static double EuclideanDistance(List<double> point, List<double> point_2)
         {
             double sumSquare = 0;
             for (int i = 0; i < point.Count; i++)

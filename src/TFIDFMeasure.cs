@@ -38,7 +38,7 @@ namespace TFIDF
         /// tf (count in the document / the document's word count) times idf (log of documents /
         /// documents holding the word); a document with no words gets all zeros.
         /// </summary>
-        public List<List<double>> GetTFIDFVecotr()
+        public List<List<double>> GetTFIDFVector()
         {
             List<List<double>> tfidfVector = new List<List<double>>();
             foreach (List<string> document in documents)

@@ -34,7 +34,7 @@ namespace Cure.Tests
                 new List<string> { "red", "red", "bus", "van" },
                 new List<string>(),
                 new List<string> { "car" },
-            }).GetTFIDFVecotr();
+            }).GetTFIDFVector();
 
             // terms in order of first appearance: red, car, bus, van
             double[][] expected =
