@@ -73,11 +73,11 @@ namespace Cure
         int count = 0;
 
         /// <summary>
-        /// Never written by the code shown here.
+        /// Never written.
         /// </summary>
         public List<Dictionary<int, double>> bestclusternumchindex = new List<Dictionary<int, double>>();
         /// <summary>
-        /// Static and never written by the code shown here.
+        /// Static; Program keeps here the best CH score among the cluster counts it tries.
         /// </summary>
         public static double maxchindexclusternum = Double.MinValue;
         /// <summary>
@@ -136,13 +136,13 @@ namespace Cure
                 //取得tfidf值的個數
                 int tfidfVectorSize = tfidfVector.Count;
                 //建置一個二微的矩陣
-                double[,] pairwiseCosineSim = new double[tfidfVectorSize, tfidfVectorSize];
+                double[,] pairwiseCosineDist = new double[tfidfVectorSize, tfidfVectorSize];
 
                 for (int i = 0; i < tfidfVectorSize; i++)
                 {
                     // -1 marks the diagonal, so the >= 0 test in the nearest-neighbour search never
                     // picks a document as its own neighbour.
-                    pairwiseCosineSim[i, i] = -1;
+                    pairwiseCosineDist[i, i] = -1;
                 }
 
                 for (int i = 0; i < tfidfVectorSize; i++)
@@ -154,8 +154,8 @@ namespace Cure
                         // fails both tests below.
                         double cosineDist = 1 - CosineSimilarity.ComputeCosineSimilarity(tfidfVector[i],
                         tfidfVector[j]);
-                        pairwiseCosineSim[i, j] = cosineDist;
-                        pairwiseCosineSim[j, i] = cosineDist;
+                        pairwiseCosineDist[i, j] = cosineDist;
+                        pairwiseCosineDist[j, i] = cosineDist;
                     }
                 }
                 for (int i = 0; i < tfidfVectorSize; i++)
@@ -166,9 +166,9 @@ namespace Cure
                     {
                         if (i == j)
                         { continue; }
-                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
+                        if (pairwiseCosineDist[i, j] < minimumVal && pairwiseCosineDist[i, j] >= 0)
                         {
-                            minimumVal = pairwiseCosineSim[i, j];
+                            minimumVal = pairwiseCosineDist[i, j];
                             Key = j;
                         }
                     }
@@ -277,13 +277,13 @@ namespace Cure
                 #endregion
 
                 #region 非屬於任何一群的List
-                List<string> Sum = new List<string>();
+                List<string> outlierTexts = new List<string>();
                 for (int i = 0; i < OutlierList.Count; i++)
                 {
-                    Sum.Add(userInput[OutlierList[i]]);
+                    outlierTexts.Add(userInput[OutlierList[i]]);
                 }
 
-                outResult.Add(Sum);
+                outResult.Add(outlierTexts);
                 #endregion
             }
                 // 0 if the loop never ran, which happens on any call after the first on this
@@ -342,11 +342,11 @@ namespace Cure
                 //取得tfidf值的個數
                 int tfidfVectorSize = tfidfVector.Count;
                 //建置一個二微的矩陣
-                double[,] pairwiseCosineSim = new double[tfidfVectorSize, tfidfVectorSize];
+                double[,] pairwiseCosineDist = new double[tfidfVectorSize, tfidfVectorSize];
 
                 for (int i = 0; i < tfidfVectorSize; i++)
                 {
-                    pairwiseCosineSim[i, i] = -1;
+                    pairwiseCosineDist[i, i] = -1;
                 }
 
                 for (int i = 0; i < tfidfVectorSize; i++)
@@ -355,8 +355,8 @@ namespace Cure
                     {
                         double cosineDist = 1 - CosineSimilarity.ComputeCosineSimilarity(tfidfVector[i],
                         tfidfVector[j]);
-                        pairwiseCosineSim[i, j] = cosineDist;
-                        pairwiseCosineSim[j, i] = cosineDist;
+                        pairwiseCosineDist[i, j] = cosineDist;
+                        pairwiseCosineDist[j, i] = cosineDist;
                     }
                 }
 
@@ -368,9 +368,9 @@ namespace Cure
                     {
                         if (i == j)
                         { continue; }
-                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
+                        if (pairwiseCosineDist[i, j] < minimumVal && pairwiseCosineDist[i, j] >= 0)
                         {
-                            minimumVal = pairwiseCosineSim[i, j];
+                            minimumVal = pairwiseCosineDist[i, j];
                             Key = j;
                         }
                     }
@@ -428,13 +428,13 @@ namespace Cure
                 }
 
                 #region 非屬於任何一群的List
-                List<string> Sum = new List<string>();
+                List<string> outlierTexts = new List<string>();
                 for (int i = 0; i < OutlierList.Count; i++)
                 {
-                    Sum.Add(userInput[OutlierList[i]]);
+                    outlierTexts.Add(userInput[OutlierList[i]]);
                 }
 
-                outResult.Add(Sum);
+                outResult.Add(outlierTexts);
                 #endregion
             }
             // Written even if the loop is skipped, in which case result and outResult hold
@@ -462,11 +462,11 @@ namespace Cure
                 //取得tfidf值的個數
                 int tfidfVectorSize = tfidfVector.Count;
                 //建置一個二微的矩陣
-                double[,] pairwiseCosineSim = new double[tfidfVectorSize, tfidfVectorSize];
+                double[,] pairwiseCosineDist = new double[tfidfVectorSize, tfidfVectorSize];
 
                 for (int i = 0; i < tfidfVectorSize; i++)
                 {
-                    pairwiseCosineSim[i, i] = -1;
+                    pairwiseCosineDist[i, i] = -1;
                 }
 
                 for (int i = 0; i < tfidfVectorSize; i++)
@@ -475,8 +475,8 @@ namespace Cure
                     {
                         double cosineDist = 1 - CosineSimilarity.ComputeCosineSimilarity(tfidfVector[i],
                         tfidfVector[j]);
-                        pairwiseCosineSim[i, j] = cosineDist;
-                        pairwiseCosineSim[j, i] = cosineDist;
+                        pairwiseCosineDist[i, j] = cosineDist;
+                        pairwiseCosineDist[j, i] = cosineDist;
                     }
                 }
                 for (int i = 0; i < tfidfVectorSize; i++)
@@ -487,9 +487,9 @@ namespace Cure
                     {
                         if (i == j)
                         { continue; }
-                        if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
+                        if (pairwiseCosineDist[i, j] < minimumVal && pairwiseCosineDist[i, j] >= 0)
                         {
-                            minimumVal = pairwiseCosineSim[i, j];
+                            minimumVal = pairwiseCosineDist[i, j];
                             Key = j;
                         }
                     }
@@ -591,11 +591,11 @@ namespace Cure
                     //取得tfidf值的個數
                     int tfidfVectorSize = tfidfVector.Count;
                     //建置一個二微的矩陣
-                    double[,] pairwiseCosineSim = new double[tfidfVectorSize, tfidfVectorSize];
+                    double[,] pairwiseCosineDist = new double[tfidfVectorSize, tfidfVectorSize];
 
                     for (int i = 0; i < tfidfVectorSize; i++)
                     {
-                        pairwiseCosineSim[i, i] = -1;
+                        pairwiseCosineDist[i, i] = -1;
                     }
 
                     for (int i = 0; i < tfidfVectorSize; i++)
@@ -604,8 +604,8 @@ namespace Cure
                         {
                             double cosineDist = 1 - CosineSimilarity.ComputeCosineSimilarity(tfidfVector[i],
                             tfidfVector[j]);
-                            pairwiseCosineSim[i, j] = cosineDist;
-                            pairwiseCosineSim[j, i] = cosineDist;
+                            pairwiseCosineDist[i, j] = cosineDist;
+                            pairwiseCosineDist[j, i] = cosineDist;
                         }
                     }
 
@@ -617,9 +617,9 @@ namespace Cure
                         {
                             if (i == j)
                             { continue; }
-                            if (pairwiseCosineSim[i, j] < minimumVal && pairwiseCosineSim[i, j] >= 0)
+                            if (pairwiseCosineDist[i, j] < minimumVal && pairwiseCosineDist[i, j] >= 0)
                             {
-                                minimumVal = pairwiseCosineSim[i, j];
+                                minimumVal = pairwiseCosineDist[i, j];
                                 Key = j;
                             }
                         }
@@ -676,13 +676,13 @@ namespace Cure
                     }
 
                     #region 非屬於任何一群的List
-                    List<string> Sum = new List<string>();
+                    List<string> outlierTexts = new List<string>();
                     for (int i = 0; i < OutlierList.Count; i++)
                     {
-                        Sum.Add(documents[OutlierList[i]]);
+                        outlierTexts.Add(documents[OutlierList[i]]);
                     }
 
-                    outResult.Add(Sum);
+                    outResult.Add(outlierTexts);
                     #endregion
                 }
 
